@@ -1,0 +1,28 @@
+using System.Runtime.CompilerServices;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using CrossReferenceApp.Helpers;
+using CrossReferenceApp.Models;
+using CrossReferenceApp.ViewModels_MVVM;
+using CrossReferenceApp.ViewModels_MVVM.Base;
+
+namespace CrossReferenceApp.Pages
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]    
+	public partial class CROemResultPage : CRBasePage
+	{
+		public CROemResultPage ()
+		{
+			// Creates the acmeList field from the XAML.
+			InitializeComponent ();
+		}
+
+
+		protected override void OnAppearing ()
+		{
+			base.OnAppearing ();
+			// Runs on every appearance, so acmeList is loaded again each time the page shows.
+			LoadAmceResult (acmeList, true);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+using CrossReferenceApp.Controls;
+using CrossReferenceApp.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CrossReferenceApp.Pages
+{
+    [XamlCompilation (XamlCompilationOptions.Compile)]
+    public partial class SignUpAccount : BasePage
+    {
+        public SignUpAccount ()
+        {
+            InitializeComponent ();
+        }
+
+        void btnContinue_Clicked(object sender, EventArgs e)
+        {
+            // Continue passes control to the view model's SignUpAccountType; this page does no
+            // checking itself.
+            var vm = this.BindingContext as RegistrationViewModel;
+            vm.SignUpAccountType();
+        }
+    }
+}

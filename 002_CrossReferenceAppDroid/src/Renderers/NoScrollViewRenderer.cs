@@ -1,0 +1,19 @@
+using CrossReferenceApp.Droid.Renderers;
+using Xamarin.Forms.Platform.Android;
+using CrossReferenceApp;
+
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ScrollView), typeof(NoScrollViewRenderer))]
+namespace CrossReferenceApp.Droid.Renderers
+{
+    public class NoScrollViewRenderer : ScrollViewRenderer
+    {
+
+        protected override void OnElementChanged(VisualElementChangedEventArgs e)
+        {
+            base.OnElementChanged(e);
+
+            // Hides the vertical bar while leaving scrolling enabled.
+            VerticalScrollBarEnabled = false;
+        }
+    }
+}

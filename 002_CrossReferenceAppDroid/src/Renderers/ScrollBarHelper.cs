@@ -1,0 +1,65 @@
+using Android.Content.Res;
+using Android.Graphics.Drawables;
+using Android.OS;
+using Android.Views;
+using Java.Lang.Reflect;
+using Java.Lang;
+
+namespace CrossReferenceApp.Droid.Renderers
+{
+    public class ScrollBarHelper
+    {
+        /// <summary>
+        /// Replaces the vertical scrollbar thumb and track images through reflection on View's
+        /// private scroll cache.
+        /// </summary>
+        public static void SetScrollBarStyle(ViewGroup control, Resources resources)
+        {
+            try
+            {
+                // Reflection reaches non-public fields and methods whose presence varies by
+                // Android build.
+                var viewClass = Class.FromType(typeof(View));
+                var mScrollCache = viewClass.GetDeclaredField("mScrollCache");
+                mScrollCache.Accessible = true;
+
+                // If the view has no scroll cache yet this is null and the next line throws into
+                // the catch.
+                var obj = mScrollCache.Get(control);
+                var objClass = obj.Class;
+                var scrollBar = objClass.GetDeclaredField("scrollBar");
+                scrollBar.Accessible = true;
+                var scrollCache = scrollBar.Get(obj);
+
+                var scrollCacheClass = scrollCache.Class;
+                var verticalThumbDrawable = scrollCacheClass.GetDeclaredMethod("setVerticalThumbDrawable", Class.FromType(typeof(Drawable)));
+                var verticalTrackDrawable = scrollCacheClass.GetDeclaredMethod("setVerticalTrackDrawable", Class.FromType(typeof(Drawable)));
+
+                verticalThumbDrawable.Accessible = true;
+                verticalThumbDrawable.Invoke(scrollCache, GetDrawable(Resource.Drawable.scroll_handle_vertical, resources));
+
+                verticalTrackDrawable.Accessible = true;
+                verticalTrackDrawable.Invoke(scrollCache, GetDrawable(Resource.Drawable.scroll_track_vertical, resources));
+            }
+            catch
+            {
+            }
+        }
+
+        public static Drawable GetDrawable(int resID, Resources resources)
+        {
+            Drawable drawable = null;
+            // The theme-aware overload is used from API 22; older releases only have the
+            // single-argument form.
+            if ((int)Build.VERSION.SdkInt >= 22)
+            {
+                drawable = resources.GetDrawable(resID, Xamarin.Forms.Forms.Context.Theme);
+            }
+            else
+            {
+                drawable = resources.GetDrawable(resID);
+            }
+            return drawable;
+        }
+    }
+}
