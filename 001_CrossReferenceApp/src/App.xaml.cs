@@ -22,6 +22,7 @@ namespace CrossReferenceApp
             if (!string.IsNullOrEmpty(userCookie))
             {
                 VMLocator.CurrentUser = JsonConvert.DeserializeObject<UserData>(userCookie);
+                VMLocator.CurrentToken = VMLocator.CurrentUser.Token;
             }
 
 			MainPage = new NavigationPage(new MainPage());

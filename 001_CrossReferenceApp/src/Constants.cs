@@ -30,6 +30,7 @@ namespace CrossReferenceApp
 		/// BasePdfUrl does not carry over here.
 		/// </summary>
 		public static string CatalogPdfFileUrl = "http://loyalty.lorbefen.example/pdf/catalog.pdf";
+		public static string GeocodeApiUrl = "https://maps.googleapis.com/maps/api/geocode/json";
         public const string GoogleApiKey = "YOUR_GOOGLE_API_KEY";
 
         //file name

@@ -136,7 +136,7 @@ namespace CrossReferenceApp.ViewModels
 			if (!ValidatePasswordData ())
 				return;
 			// ConfirmPassword is never sent. It is only compared locally with NewPassword.
-			var result = await PostData<ResponseBase> ("", new { method = "accountChangePassword", token = VMLocator.CurrentUser.Token, userName = VMLocator.CurrentUser.UserName, newPassword = NewPassword, password = Password }, true, true, true, false);
+			var result = await PostData<ResponseBase> ("", new { action = "accountChangePassword", token = VMLocator.CurrentUser.Token, userName = VMLocator.CurrentUser.UserName, newPassword = NewPassword, password = Password }, true, true, true, false);
 			if (result.Success) {
 				await Navigation.PopAsync ();
 			}
@@ -148,7 +148,7 @@ namespace CrossReferenceApp.ViewModels
 				return;
 			// Only NewEmail goes to the server. ConfirmEmail exists just for the local equality
 			// check.
-			var result = await PostData<ResponseBase> ("", new { method = "accountChangeEmail", token = VMLocator.CurrentUser.Token, userName = VMLocator.CurrentUser.UserName, newEmail = NewEmail }, true, true, true, false);
+			var result = await PostData<ResponseBase> ("", new { action = "accountChangeEmail", token = VMLocator.CurrentUser.Token, userName = VMLocator.CurrentUser.UserName, newEmail = NewEmail }, true, true, true, false);
 			if (result.Success) {
 				await Navigation.PopAsync ();
 			}

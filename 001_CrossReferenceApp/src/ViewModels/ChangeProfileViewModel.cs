@@ -48,7 +48,7 @@ namespace CrossReferenceApp.ViewModels
 		/// </summary>
 		public async void LoadProfile ()
 		{
-			var result = await PostData<ProfileResponse> ("", new { method = "getProfile", token = VMLocator.CurrentToken }, true, true, true, false);
+			var result = await PostData<ProfileResponse> ("", new { action = "getProfile", token = VMLocator.CurrentToken }, true, true, true, false);
 			if (result.Success) {
 				Name = result.Name == null ? "" : result.Name;
 				Company = result.Company == null ? "" : result.Company;
@@ -67,7 +67,7 @@ namespace CrossReferenceApp.ViewModels
 				return;
 			// Country and State hold display text and are mapped back to server values.
 			// Organization and IsLocationStore are sent even when hidden for the role.
-			var result = await PostData<ResponseBase> ("", new { token = VMLocator.CurrentToken, method = "changeProfile", name = Name, company = Company, 
+			var result = await PostData<ResponseBase> ("", new { token = VMLocator.CurrentToken, action = "changeProfile", name = Name, company = Company, 
 				organization = Organization, streetAddr = StreetAddress, city = City, state = CountryStateHelper.GetValueState(State), zipcode = Zipcode, country = CountryStateHelper.GetCountryValue(Country), phone = Phone, isLocationStore = IsLocationStore }, true, true, true, false);
 			if (result.Success) {
 				await Navigation.PopAsync ();

@@ -217,7 +217,7 @@ namespace CrossReferenceApp.ViewModels
                 CityOrZip = CityOrZip.Trim();
                 bool matchingZip = Regex.IsMatch(CityOrZip, @"^\d{5}$");
                 string countryName = matchingZip ? "US" : "Canada";
-                string finalUrl = "https://maps.googleapis.com/maps/api/geocode/json?address=" + CityOrZip + "," + countryName + "&key=YOUR_GOOGLE_MAPS_API_KEY";
+                string finalUrl = Constants.GeocodeApiUrl + "?address=" + CityOrZip + "," + countryName + "&key=YOUR_GOOGLE_MAPS_API_KEY";
                 var httpClient = new HttpClient();
                 try
                 {

@@ -95,7 +95,7 @@ namespace CrossReferenceApp.ViewModels
         {
             if (!ValidateData())
                 return false;
-            var loginResponse = await PostData<UserData>(string.Empty, new { mode = "login", email = UserName, password = Password }, true, true, true, false);
+            var loginResponse = await PostData<UserData>(string.Empty, new { action = "login", email = UserName, password = Password }, true, true, true, false);
             if (loginResponse.Success)
             {
                 VMLocator.CurrentUser = loginResponse;

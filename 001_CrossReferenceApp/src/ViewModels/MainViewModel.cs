@@ -112,6 +112,7 @@ namespace CrossReferenceApp.ViewModels
 							await CRDataBase.Database.ClearData<CRModel>();
 							await CRDataBase.Database.AddCrossReffData(crResponse.Items);
 							await CRDataBase.Database.UpdateCrossRefDataVersion(crServerRevison.Revision);
+							CrossSettings.Current.AddOrUpdateValue(Constants.CREFERENCE_DATA, crServerRevison.Revision);
 							isDataUpdated = true;
 						}
 					}
@@ -127,6 +128,7 @@ namespace CrossReferenceApp.ViewModels
 							await CRDataBase.Database.ClearData<Data.Distributor>();
 							await CRDataBase.Database.InsertAll(disResponse.Items);
 							await CRDataBase.Database.UpdateDistributerDataVersion(disServerRevision.Revision);
+							CrossSettings.Current.AddOrUpdateValue(Constants.DISTRIBUTOR_DATA, disServerRevision.Revision);
 							isDataUpdated = true;
 						}
 					}
@@ -219,7 +221,7 @@ namespace CrossReferenceApp.ViewModels
 			UnreadItems.LottoriesUnreadItems = 0;
 			if (VMLocator.CurrentUser != null)
 			{
-				var result = await PostData<NewItemsResponse>(string.Empty, new { mode = "checkNewMessages", token = VMLocator.CurrentToken }, true, false, false);
+				var result = await PostData<NewItemsResponse>(string.Empty, new { action = "checkNewMessages", token = VMLocator.CurrentToken }, true, false, false);
 				if (result.Success)
 				{
 					UnreadItems.PromotionUnreadItems = result.Promotions;

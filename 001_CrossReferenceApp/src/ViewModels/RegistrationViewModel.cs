@@ -628,7 +628,7 @@ namespace CrossReferenceApp.ViewModels
 			{
 				var postBody = new
 				{
-					op = "createUser",
+					action = "createUser",
 					type = ConvertToApiRole(SelectedRoleIndex),
 					name = Name,
 					username = UserName,
