@@ -7,6 +7,7 @@ using Xamarin.Forms.Xaml;
 using Plugin.Settings;
 using Newtonsoft.Json;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 namespace CrossReferenceApp
 {
     public partial class App

@@ -298,11 +298,4 @@ namespace CrossReferenceApp.Data
             await database.CreateTableAsync<T>();
         }
 	}
-	/// <summary>
-	/// For Implementing [AutoIncreament,PrimaryKey] field name "ID"
-	/// </summary>
-	public interface IDModel
-	{
-		int ID { get; set; }
-	}
 }

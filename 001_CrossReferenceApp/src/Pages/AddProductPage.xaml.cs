@@ -50,10 +50,10 @@ namespace CrossReferenceApp.Pages
             }
             else
             {
-                txtProductName.SelectionChanged += (object s, SelectionChangedEventArgs e) =>
+                txtProductName.SelectionChanged += (object s, Syncfusion.SfAutoComplete.XForms.SelectionChangedEventArgs e) =>
                 {
                     // FindIndex gives -1 when no suggestion name equals the selected value.
-                    int index = SearchVM.AcmeAutoCompleteSource.FindIndex(n => n.Name == e.Value);
+                    int index = SearchVM.AcmeAutoCompleteSource.FindIndex(n => n.Name == (e.Value as string));
                     SearchVM.AutoCompleteSelectedIndex = index;
                 };
             }

@@ -1,10 +1,7 @@
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CrossReferenceApp.Helpers;
 using CrossReferenceApp.Models;
-using CrossReferenceApp.ViewModels_MVVM;
-using CrossReferenceApp.ViewModels_MVVM.Base;
 
 namespace CrossReferenceApp.Pages
 {

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using CrossReferenceApp.Controls;
-using CrossReferenceApp.Forms.Pages;
 using CrossReferenceApp.ViewModels;
 
 namespace CrossReferenceApp.Pages

@@ -1,11 +1,7 @@
 using System;
-using CrossReferenceApp.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static CrossReferenceApp.Core.CBase;
-using CrossReferenceApp.Core.Model;
 using CrossReferenceApp.Services;
-using CrossReferenceApp.Core.Helpers;
 using CrossReferenceApp.ViewModels;
 
 namespace CrossReferenceApp.Pages

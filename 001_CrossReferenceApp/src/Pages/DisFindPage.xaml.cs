@@ -1,4 +1,3 @@
-using CrossReferenceApp.Base;
 using CrossReferenceApp.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -7,7 +6,6 @@ using CrossReferenceApp.Util;
 
 namespace CrossReferenceApp.Pages
 {
-	[XamlFilePath("Pages/Distributer/DisFindPage.xaml")]
 	public partial class DisFindPage : DisBasePage
 	{
 		DistributorViewModel _VM;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 using CrossReferenceApp.Controls;
 using CrossReferenceApp.Data;
-using CrossReferenceApp.Helpers;
 using CrossReferenceApp.ViewModels;
 
 namespace CrossReferenceApp.Pages

@@ -7,8 +7,6 @@ using ZXing;
 
 using CrossReferenceApp.ViewModels;
 using CrossReferenceApp.Services;
-using CrossReferenceApp.Services.Helper;
-using CrossReferenceApp.Helpers;
 
 namespace CrossReferenceApp.Pages
 {

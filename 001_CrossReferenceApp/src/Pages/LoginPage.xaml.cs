@@ -6,7 +6,6 @@ using CrossReferenceApp.Util;
 
 namespace CrossReferenceApp.Pages
 {
-	[XamlFilePath ("Pages/SignIn/LoginPage.xaml")]
 	public partial class LoginPage: BasePage
 	{
 		public const string ON_TOKEN_UPDATED = "ON_TOKEN_UPDATED";

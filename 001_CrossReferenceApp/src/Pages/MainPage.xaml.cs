@@ -8,8 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CrossReferenceApp.Pages
 {
-    [XamlFilePath ("Pages/MainPage.xaml")]
-
     public partial class MainPage : BasePage
     {
         #region Constructor

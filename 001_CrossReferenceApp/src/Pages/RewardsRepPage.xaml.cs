@@ -3,11 +3,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using CrossReferenceApp.Constants;
 using CrossReferenceApp.ViewModels;
-using CrossReferenceApp.ViewModels.Search;
-using CrossReferenceApp.Classes;
-using CrossReferenceApp.Utils.UI;
 
 namespace CrossReferenceApp.Pages
 {

@@ -255,7 +255,7 @@ namespace CrossReferenceApp.ViewModels
 
 		async void ShowLoginPage()
 		{
-			await Navigation.PushModalAsync(new LoginPage(fromTokenError: true));
+			await Navigation.PushModalAsync(new LoginPage(isModal: true));
 		}
 
 		public bool HasTokenError(string message)

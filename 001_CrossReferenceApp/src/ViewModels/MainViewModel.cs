@@ -242,7 +242,7 @@ namespace CrossReferenceApp.ViewModels
 
 		public void ClearNewItemsFor(SettingItemType settingType)
 		{
-			if (settingType == SettingItemType.Promotions)
+			if (settingType == SettingItemType.Promotion)
 				UnreadItems.PromotionUnreadItems = 0;
 			else if (settingType == SettingItemType.Messages)
 				UnreadItems.MessagesUnreadItems = 0;

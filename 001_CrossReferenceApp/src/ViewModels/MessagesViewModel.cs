@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using CrossReferenceApp.Exceptions;
 using CrossReferenceApp.Models;
-using CrossReferenceApp.Managers;
 using CrossReferenceApp.Services;
 using Plugin.Connectivity;
 

@@ -247,7 +247,7 @@ namespace CrossReferenceApp.ViewModels
             {
                 action = "viewRewards",
                 token = VMLocator.CurrentToken,
-            }, showLoading: true);
+            }, withLoading: true);
             // On failure, all counters and lists keep their previous values.
             if (response.Success)
             {
@@ -291,7 +291,7 @@ namespace CrossReferenceApp.ViewModels
                     action = "getProductPoints",
                     data = NewProductName,
                     token = VMLocator.CurrentToken,
-                }, showLoading: true);
+                }, withLoading: true);
 
 
                 // On failure the picker page stays open and the cart is unchanged.
