@@ -4,6 +4,14 @@ namespace CrossReferenceApp.Droid
 {
 	public partial class Resource
 	{
+		public partial class Drawable
+		{
+			public const int Error_BackgroundStyle = 2130837504;
+			public const int login_textfield = 2130837505;
+			public const int scroll_handle_vertical = 2130837506;
+			public const int scroll_track_vertical = 2130837507;
+		}
+
 		public partial class Styleable
 		{
 			static Styleable()
@@ -92,6 +100,20 @@ namespace CrossReferenceApp.Droid
 			private Styleable()
 			{
 			}
+
+			public static int[] ActionBar, ActionBarLayout, ActionMenuItemView, ActionMenuView, ActionMode, ActivityChooserView;
+			public static int[] AlertDialog, AnimatedStateListDrawableCompat, AnimatedStateListDrawableItem, AnimatedStateListDrawableTransition, AppBarLayout, AppBarLayoutStates;
+			public static int[] AppBarLayout_Layout, AppCompatImageView, AppCompatSeekBar, AppCompatTextHelper, AppCompatTextView, AppCompatTheme;
+			public static int[] BottomAppBar, BottomNavigationView, BottomSheetBehavior_Layout, ButtonBarLayout, CardView, Chip;
+			public static int[] ChipGroup, CirclePageIndicator, CollapsingToolbarLayout, CollapsingToolbarLayout_Layout, ColorStateListItem, CompoundButton;
+			public static int[] CoordinatorLayout, CoordinatorLayout_Layout, DesignTheme, DrawerArrowToggle, FloatingActionButton, FloatingActionButton_Behavior_Layout;
+			public static int[] FlowLayout, FontFamily, FontFamilyFont, ForegroundLinearLayout, GradientColor, GradientColorItem;
+			public static int[] ItemsViewRendererTheme, LinearLayoutCompat, LinearLayoutCompat_Layout, ListPopupWindow, MaterialButton, MaterialCardView;
+			public static int[] MaterialComponentsTheme, MediaRouteButton, MenuGroup, MenuItem, MenuView, NavigationView;
+			public static int[] PopupWindow, PopupWindowBackgroundState, RecycleListView, RecyclerView, ScrimInsetsFrameLayout, ScrollingViewBehavior_Layout;
+			public static int[] ScrollViewRendererTheme, SearchView, Snackbar, SnackbarLayout, Spinner, StateListDrawable;
+			public static int[] StateListDrawableItem, SwitchCompat, TabItem, TabLayout, TextAppearance, TextInputLayout;
+			public static int[] ThemeEnforcement, Toolbar, View, ViewBackgroundHelper, ViewPagerIndicator, ViewStubCompat;
 		}
 	}
 }

@@ -9,6 +9,7 @@ using Android.Views;
 using Android.Widget;
 using Java.Lang;
 using Xamarin.Forms;
+using View = Android.Views.View;
 
 namespace CrossReferenceApp.Droid.Renderers
 {

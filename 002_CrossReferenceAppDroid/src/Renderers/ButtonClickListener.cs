@@ -2,6 +2,7 @@ using System;
 using Android.Views;
 using CrossReferenceApp.Controls;
 using Xamarin.Forms;
+using View = Android.Views.View;
 
 namespace CrossReferenceApp.Droid.Renderers
 {

@@ -10,7 +10,7 @@ using Xamarin.Forms.Platform.Android;
 using CrossReferenceApp;
 using CrossReferenceApp.Droid;
 
-[assembly: ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(CListViewViewRenderer))]
+[assembly: ExportRenderer(typeof(CrossReferenceApp.Controls.CListView), typeof(CListViewViewRenderer))]
 namespace CrossReferenceApp.Droid.Renderers
 {
     public class CListViewViewRenderer : ListViewRenderer

@@ -2,7 +2,7 @@ using CrossReferenceApp.Droid.Renderers;
 using Xamarin.Forms.Platform.Android;
 using CrossReferenceApp;
 
-[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ScrollView), typeof(CScrollViewRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(CrossReferenceApp.Controls.CScrollView), typeof(CScrollViewRenderer))]
 namespace CrossReferenceApp.Droid.Renderers
 {
     public class CScrollViewRenderer : ScrollViewRenderer

@@ -2,7 +2,7 @@ using CrossReferenceApp.Droid.Renderers;
 using Xamarin.Forms.Platform.Android;
 using CrossReferenceApp;
 
-[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(ListViewNoScrollBarRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(CrossReferenceApp.Controls.ListViewNoScrollBar), typeof(ListViewNoScrollBarRenderer))]
 namespace CrossReferenceApp.Droid.Renderers
 {
 

@@ -2,7 +2,7 @@ using CrossReferenceApp.Droid.Renderers;
 using Xamarin.Forms.Platform.Android;
 using CrossReferenceApp;
 
-[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ScrollView), typeof(NoScrollViewRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(CrossReferenceApp.Controls.NoScrollView), typeof(NoScrollViewRenderer))]
 namespace CrossReferenceApp.Droid.Renderers
 {
     public class NoScrollViewRenderer : ScrollViewRenderer

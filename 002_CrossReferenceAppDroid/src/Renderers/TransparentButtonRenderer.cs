@@ -82,7 +82,7 @@ namespace CrossReferenceApp.Droid.Renderers
                 // bounds the ripple by the content drawable.
                 drawable = new RippleDrawable(
                     new ColorStateList(new int[][] { new int[] { } },
-                    new int[] { color.ToArgb() }), null, drawable);
+                    new int[] { color.ToArgb() }), drawable, null);
             }
 
             base.SetBackground(drawable);

@@ -1,13 +1,18 @@
 using System;
 using System.Globalization;
 using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
 using System.Threading.Tasks;
 using CrossReferenceApp.Models;
 using CrossReferenceApp.Services;
+using ModernHttpClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Exception = System.Exception;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CrossReferenceApp.Droid.Services.AppWebService))]
 namespace CrossReferenceApp.Droid.Services
 {
     public partial class AppWebService : IWebService
@@ -150,6 +155,39 @@ namespace CrossReferenceApp.Droid.Services
                     return result;
                 }
             });
+        }
+
+        private string PostInternal(object postObject, string resource, string baseUrl, int timeOut)
+        {
+            var url = (string.IsNullOrEmpty(baseUrl) ? Constants.BaseApiUrl : baseUrl) + resource;
+            var content = new StringContent(JsonConvert.SerializeObject(postObject), Encoding.UTF8, "application/json");
+            return Send(client => client.PostAsync(url, content), timeOut);
+        }
+
+        private string GetInternal(string resource, string baseUrl, int timeOut)
+        {
+            return Send(client => client.GetAsync(baseUrl + resource), timeOut);
+        }
+
+        /// <summary>
+        /// Sends one request and waits for its body; timeOut is in seconds. The handler reports an
+        /// unreachable server as a WebException, and a timeout is reported the same way.
+        /// </summary>
+        private string Send(Func<HttpClient, Task<HttpResponseMessage>> request, int timeOut)
+        {
+            using (var client = new HttpClient(new NativeMessageHandler()) { Timeout = TimeSpan.FromSeconds(timeOut) })
+            {
+                client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+                try
+                {
+                    var response = request(client).GetAwaiter().GetResult();
+                    return response.Content.ReadAsStringAsync().GetAwaiter().GetResult() ?? string.Empty;
+                }
+                catch (TaskCanceledException ex)
+                {
+                    throw new WebException(ex.Message, ex, WebExceptionStatus.Timeout, null);
+                }
+            }
         }
 
         public bool CheckServer(string responsString)

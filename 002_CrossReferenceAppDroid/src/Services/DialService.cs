@@ -4,6 +4,7 @@ using CrossReferenceApp.Services;
 using Xamarin.Forms;
 using Uri = Android.Net.Uri;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CrossReferenceApp.Droid.Services.DialService))]
 namespace CrossReferenceApp.Droid.Services
 {
     public class DialService : IDialService

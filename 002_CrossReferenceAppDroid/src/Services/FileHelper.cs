@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using CrossReferenceApp.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CrossReferenceApp.Droid.Services.FileHelper))]
 namespace CrossReferenceApp.Droid.Services
 {
     public class FileHelper : IFileHelper

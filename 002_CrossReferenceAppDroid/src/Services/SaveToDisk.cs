@@ -1,6 +1,7 @@
 using System.IO;
 using CrossReferenceApp.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(CrossReferenceApp.Droid.Services.SaveToDisk))]
 namespace CrossReferenceApp.Droid.Services
 {
     public class SaveToDisk: ISaveToDisk

@@ -158,7 +158,7 @@ namespace CrossReferenceApp.Droid.Utils
             view.SetPadding(left, top, right, bottom);
         }
 
-        public static void SetBackground(View view, Resources res, int resID)
+        public static void SetBackground(this View view, Resources res, int resID)
         {
             Drawable drawable = GetDrawable(res, resID);
             SetBackground(view, drawable);
