@@ -131,7 +131,7 @@ namespace CrossReferenceApp.Tests
             {
                 app.Do(Loyalty, "tap Account", "tap \"Forget password? Reset password\"", "type \"My Account Username\" " + user, "type \"My Email Address\" " + mail, "tap \"Reset my Password\"");
                 Assert.StartsWith("== ResetPasswordCodePage", app.Screen);
-                var code = Regex.Match(server.MailTo(mail), @"\d{6}").Value;
+                var code = Regex.Match(server.MailTo(mail), @"\d{6}$").Value;
                 app.Do("type \"Enter password reset code\" x" + code, "type \"Enter new password\" newpass1", "type \"Confirm new password\" newpass1", "tap \"Set New Password\"");
                 Sees(app, "ALERT \"Error\" \"Invalid reset code\"");
                 app.Do("answer Close", "type \"Enter password reset code\" " + code, "tap \"Set New Password\"");

@@ -242,6 +242,12 @@ namespace DeviceStandIn
 
 		void Pick(Element element, string choice)
 		{
+			// A picker in a list row has no name of its own: the row's text names it.
+			var row = element;
+			while (!(element is Picker) && row.Parent != null && !(row.Parent is ViewCell))
+				row = row.Parent;
+			if (row.Parent is ViewCell)
+				element = Visible(row).OfType<Picker>().FirstOrDefault() ?? element;
 			if (element is Picker picker)
 			{
 				var index = picker.Items.ToList().FindIndex(i => Same(i, choice));

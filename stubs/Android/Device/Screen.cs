@@ -62,7 +62,7 @@ namespace DeviceStandIn
 			else if (element is WebView web)
 				line = $"web{name} {(Native(web) as Android.Webkit.WebView)?.Url ?? (web.Source as UrlWebViewSource)?.Url}";
 			else if (element is ZXingScannerView scanner)
-				line = $"camera{name}{(scanner.IsScanning && scanner.IsAnalyzing ? " (scanning)" : "")}";
+				line = $"camera{name}{(scanner.IsScanning && scanner.IsAnalyzing ? " (scanning)" : "")}{(scanner.IsTorchOn ? " (torch)" : "")}";
 			else if (element is ActivityIndicator spinner && spinner.IsRunning)
 				line = "spinner";
 			else if (element is ListView list)
@@ -140,7 +140,7 @@ namespace DeviceStandIn
 			if (cell is TextCell textCell)
 				return new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrEmpty(t));
 			if (cell is ViewCell viewCell)
-				return Visible(viewCell.View).Select(e => e is Label l ? l.Text ?? l.FormattedText?.ToString() : e is Button b ? b.Text : null).Where(t => !string.IsNullOrEmpty(t));
+				return Visible(viewCell.View).Select(e => e is Label l ? l.Text ?? l.FormattedText?.ToString() : e is Button b ? b.Text : e is Picker p && p.SelectedIndex >= 0 ? p.Items[p.SelectedIndex] : null).Where(t => !string.IsNullOrEmpty(t));
 			return new[] { cell?.BindingContext?.ToString() };
 		}
 
@@ -153,12 +153,19 @@ namespace DeviceStandIn
 		{
 			if (key.Length > 1 && key.StartsWith("\"") && key.EndsWith("\""))
 				key = key.Substring(1, key.Length - 2);
+			// NAME#N is the Nth element so called, when the same name is on screen more than once.
+			var at = key.LastIndexOf('#');
+			var n = at > 0 && int.TryParse(key.Substring(at + 1), out var nth) && nth > 0 ? nth - 1 : -1;
+			if (n >= 0)
+				key = key.Substring(0, at);
+			else
+				n = 0;
 			var page = FormsPlatform.Shown ?? FormsPlatform.Root;
 			var all = Visible(page).SelectMany(e => e is ListView list ? new[] { e }.Concat(Rows(list).SelectMany(r => r.Cell is ViewCell c ? Visible(c.View) : Enumerable.Empty<Element>())) : new[] { e }).ToList();
-			return all.FirstOrDefault(e => e.StyleId == key)
-				?? all.FirstOrDefault(e => (Tappable(e) || CheckedProperty(e) != null) && Same(Text(e), key))
-				?? all.FirstOrDefault(e => !(e is Label) && Same(Placeholder(e), key))
-				?? all.FirstOrDefault(e => e is Label l && Same(l.Text, key) || e is Image i && Same((i.Source as FileImageSource)?.File, key))
+			return all.Where(e => e.StyleId == key).ElementAtOrDefault(n)
+				?? all.Where(e => (Tappable(e) || CheckedProperty(e) != null) && Same(Text(e), key)).ElementAtOrDefault(n)
+				?? all.Where(e => !(e is Label) && Same(Placeholder(e), key)).ElementAtOrDefault(n)
+				?? all.Where(e => e is Label l && Same(l.Text, key) || e is Image i && Same((i.Source as FileImageSource)?.File, key)).ElementAtOrDefault(n)
 				?? throw new DeviceException("nothing on screen is called " + key);
 		}
 
