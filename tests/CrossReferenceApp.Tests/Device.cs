@@ -74,7 +74,7 @@ namespace CrossReferenceApp.Tests
         public string Home { get; }
         public string Screen { get; private set; }
 
-        public DeviceApp(Server server, string home = null, string location = null, string permission = null)
+        public DeviceApp(Server server, string home = null, string location = null, string permission = null, bool contractorsOnly = true)
         {
             Home = home ?? Directory.CreateTempSubdirectory("crapp").FullName;
             Environment.SetEnvironmentVariable("HOME", Home);
@@ -87,6 +87,7 @@ namespace CrossReferenceApp.Tests
                 var device = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Android.dll"));
                 var app = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "CrossReferenceApp.Droid.dll"));
                 phone = Activator.CreateInstance(device.GetType("DeviceStandIn.Phone"), app, null);
+                context.LoadFromAssemblyName(new AssemblyName("CrossReferenceApp")).GetType("CrossReferenceApp.Constants").GetField("FIXED_TO_CONTRACTOR_TYPE").SetValue(null, contractorsOnly);
                 Screen = phone.Launch(server?.Url ?? "http://127.0.0.1:9");
             }
         }

@@ -28,11 +28,11 @@ namespace CrossReferenceApp.Tests
         }
 
         // Setup straight against the server: a new contractor, and the token of another session of theirs.
-        string NewUser()
+        string NewUser(string type = "C")
         {
             var name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
             Post(new { action = "createUser", name = "Pat Doe", username = name, email = name + "@mail.example", password = "secret1", company = "Doe Heating",
-                address = "1 Main St", city = "New York", state = "NY", zipcode = "10001", country = "USA", type = "C" });
+                address = "1 Main St", city = "New York", state = "NY", zipcode = "10001", country = "USA", type });
             return name;
         }
 
@@ -44,9 +44,9 @@ namespace CrossReferenceApp.Tests
                 Assert.Contains(part, screen);
         }
 
-        DeviceApp SignIn(string user, string button)
+        DeviceApp SignIn(string user, string button, bool contractorsOnly = true)
         {
-            var app = new DeviceApp(server, location: "40.7128,-74.0060");
+            var app = new DeviceApp(server, location: "40.7128,-74.0060", contractorsOnly: contractorsOnly);
             app.Do("tap LOYALTY PROGRAM", "tap " + button, "type Username " + user, "type Password secret1", "tap LOGIN");
             return app;
         }
@@ -164,6 +164,22 @@ namespace CrossReferenceApp.Tests
                 Assert.Contains("label \"3\"", app.Do("sleep", "resume"));
                 Assert.Contains("button \"Account\"\nlabel \"3\"", app.Do("tap LOYALTY PROGRAM"));
                 Assert.Contains("[0] Promotions\n  [1] Messages | 2\n  [2] Monthly Lottery | 1", app.Do("tap Account"));
+            }
+        }
+
+        // With the build's contractor-only switch off, a rep's rewards button opens the rep page and its rows open the
+        // rep histories. Card 0O00000001 is this test's.
+        [Fact]
+        public void RepScreensOpenTheRepHistories()
+        {
+            var user = NewUser("R");
+            Post(new { action = "sendRepScan", token = Token(user), barcode = "0O00000001", distributor_name = "Hudson Street HVAC Parts", latitude = 40.7, longitude = -74.0 });
+            using (var app = SignIn(user, "\"My Rewards\"", contractorsOnly: false))
+            {
+                Shows(app.Screen, "== RewardsRepPage", "button \"You have 0 visits\"", "button \"You have sold 0 products\"", "button \"You have earned 0 points\"");
+                Shows(app.Do("tap btnVisit"), "== MessagesPage \"Visit History\"", "Hudson Street HVAC Parts (40.7, -74)");
+                Shows(app.Do("back", "tap btnSold"), "== MessagesPage \"History of Sells\"", "LF3300 Qty:1 Hudson Street HVAC Parts");
+                Shows(app.Do("back", "tap btnPoints"), "== MessagesPage \"Points History\"", "LF3300 Qty:1 Point Earned: 60");
             }
         }
     }
