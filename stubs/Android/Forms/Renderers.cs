@@ -116,16 +116,19 @@ namespace Xamarin.Forms.Platform.Android
 		}
 	}
 
-	public class EntryRenderer : ViewRenderer<Entry, FormsEditText>
+	// The text field under Entry and Editor: its text, placeholder and Done key follow the element.
+	public abstract class InputRenderer<TView> : ViewRenderer<TView, FormsEditText> where TView : InputView
 	{
 		protected override FormsEditText CreateNativeControl()
 		{
 			var edit = new FormsEditText(Context) { ImeOptions = ImeAction.Done };
-			TextSync.Follow(edit, () => Element, Entry.TextProperty, ImeAction.Done, () => ((IEntryController)Element).SendCompleted());
+			TextSync.Follow(edit, () => Element, InputView.TextProperty, ImeAction.Done, SendCompleted);
 			return edit;
 		}
 
-		protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
+		protected abstract void SendCompleted();
+
+		protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
 		{
 			base.OnElementChanged(e);
 			if (e.NewElement == null)
@@ -137,39 +140,21 @@ namespace Xamarin.Forms.Platform.Android
 		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			base.OnElementPropertyChanged(sender, e);
-			if (e.PropertyName == Entry.TextProperty.PropertyName)
+			if (e.PropertyName == InputView.TextProperty.PropertyName)
 				TextSync.Show(Control, Element.Text);
-			else if (e.PropertyName == Entry.PlaceholderProperty.PropertyName)
+			else if (e.PropertyName == InputView.PlaceholderProperty.PropertyName)
 				Control.Hint = Element.Placeholder;
 		}
 	}
 
-	public class EditorRenderer : ViewRenderer<Editor, FormsEditText>
+	public class EntryRenderer : InputRenderer<Entry>
 	{
-		protected override FormsEditText CreateNativeControl()
-		{
-			var edit = new FormsEditText(Context) { ImeOptions = ImeAction.Done };
-			TextSync.Follow(edit, () => Element, Editor.TextProperty, ImeAction.Done, () => ((IEditorController)Element).SendCompleted());
-			return edit;
-		}
+		protected override void SendCompleted() => ((IEntryController)Element).SendCompleted();
+	}
 
-		protected override void OnElementChanged(ElementChangedEventArgs<Editor> e)
-		{
-			base.OnElementChanged(e);
-			if (e.NewElement == null)
-				return;
-			Control.Hint = Element.Placeholder;
-			TextSync.Show(Control, Element.Text);
-		}
-
-		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
-		{
-			base.OnElementPropertyChanged(sender, e);
-			if (e.PropertyName == Editor.TextProperty.PropertyName)
-				TextSync.Show(Control, Element.Text);
-			else if (e.PropertyName == Editor.PlaceholderProperty.PropertyName)
-				Control.Hint = Element.Placeholder;
-		}
+	public class EditorRenderer : InputRenderer<Editor>
+	{
+		protected override void SendCompleted() => ((IEditorController)Element).SendCompleted();
 	}
 
 	public class DatePickerRenderer : ViewRenderer<DatePicker, EditText>
