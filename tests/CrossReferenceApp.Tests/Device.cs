@@ -78,7 +78,6 @@ namespace CrossReferenceApp.Tests
         {
             Home = home ?? Directory.CreateTempSubdirectory("crapp").FullName;
             Environment.SetEnvironmentVariable("HOME", Home);
-            Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("DEVICE_LOCATION", location);
             Environment.SetEnvironmentVariable("DEVICE_LOCATION_PERMISSION", permission);
             var context = new AppLoadContext("app" + Interlocked.Increment(ref launches));

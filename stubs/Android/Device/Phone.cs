@@ -51,6 +51,8 @@ namespace DeviceStandIn
 			server = server ?? Environment.GetEnvironmentVariable("LORBEFEN_SERVER");
 			if (!string.IsNullOrEmpty(server))
 				PointAppAt(server.TrimEnd('/'));
+			// The app's data folder always exists on a phone.
+			Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.Create);
 			FormsPlatform.Output = Print;
 			Context.IntentSink = OnIntent;
 			var launcher = app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
