@@ -6,9 +6,9 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.ExceptionServices;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using CrossReferenceApp.Data;
+using DeviceStandIn;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -69,43 +69,17 @@ namespace CrossReferenceApp.Tests
             }
         }
 
-        // Runs the action as the UI thread would and waits until the async void work it started has ended.
-        public static async Task Settle(Action action)
+        // Runs the action on the device's UI thread and waits until the async void work it started has ended.
+        public static Task Settle(Action action)
         {
-            var ui = new Ui();
-            ui.Send(_ => action(), null);
-            for (var i = 0; ui.Busy && i < 1000; i++)
-                await Task.Delay(10);
-            Assert.False(ui.Busy, "the app's work did not finish");
-            if (ui.Error != null)
-                ExceptionDispatchInfo.Capture(ui.Error).Throw();
-        }
-
-        sealed class Ui : SynchronizationContext
-        {
-            int operations;
-            public Exception Error;
-            public bool Busy => Volatile.Read(ref operations) > 0;
-            public override void OperationStarted() => Interlocked.Increment(ref operations);
-            public override void OperationCompleted() => Interlocked.Decrement(ref operations);
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                OperationStarted();
-                ThreadPool.QueueUserWorkItem(_ => { Send(d, state); OperationCompleted(); });
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                lock (this)
-                {
-                    var old = Current;
-                    SetSynchronizationContext(this);
-                    try { d(state); }
-                    catch (Exception e) { Error = Error ?? e; }
-                    finally { SetSynchronizationContext(old); }
-                }
-            }
+            var ui = new Looper(() => { });
+            ui.Invoke(action);
+            var settled = ui.WaitIdle(0, 10000, () => false);
+            ui.Quit();
+            if (ui.Crash != null)
+                ExceptionDispatchInfo.Capture(ui.Crash).Throw();
+            Assert.True(settled, "the app's work did not finish");
+            return Task.CompletedTask;
         }
 
         public static string FreeUrl()

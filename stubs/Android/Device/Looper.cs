@@ -15,7 +15,7 @@ namespace DeviceStandIn
 		public DeviceException(string message) : base(message) { }
 	}
 
-	sealed class Looper : SynchronizationContext
+	public sealed class Looper : SynchronizationContext
 	{
 		readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
 		readonly Action afterEach;
