@@ -78,7 +78,7 @@ namespace CrossReferenceApp.Tests
                     var file = Path.Combine(app.Home, "Documents", "LORBEFEN_Catalog.pdf");
                     var screen = app.Do("tap CATALOG");
                     Assert.StartsWith("== PdfViewerPage \"Catalog\"", screen);
-                    Assert.Contains("web file:///android_asset/pdfjs/web/viewer.html?file=" + Uri.EscapeDataString(file), screen);
+                    Assert.Contains("web file:///android_asset/pdfjs/web/viewer.html?file=" + Uri.EscapeDataString(file) + " \"PDF.js viewer\"", screen);
                     Assert.Equal(pdf, File.ReadAllBytes(file));
                 }
         }

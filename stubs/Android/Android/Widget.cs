@@ -2,6 +2,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -215,7 +217,19 @@ namespace Android.Webkit
 
 		public WebSettings Settings { get; } = new WebSettings();
 		public string Url { get; private set; }
+		public string Title { get; private set; }
+		public bool PageMissing { get; private set; }
 
-		public void LoadUrl(string url) { Url = url; }
+		// file:///android_asset/PATH is read from the app's Assets/PATH, as a phone reads its packed assets.
+		public void LoadUrl(string url)
+		{
+			Url = url;
+			Title = null;
+			const string assets = "file:///android_asset/";
+			var path = url.StartsWith(assets) ? Path.Combine(Path.GetDirectoryName(Context.GetType().Assembly.Location), "Assets", Uri.UnescapeDataString(url.Substring(assets.Length).Split('?', '#')[0])) : null;
+			PageMissing = path != null && !File.Exists(path);
+			if (path != null && !PageMissing)
+				Title = Regex.Match(File.ReadAllText(path), "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value;
+		}
 	}
 }

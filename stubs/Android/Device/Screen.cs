@@ -60,7 +60,10 @@ namespace DeviceStandIn
 			else if (element is DatePicker date)
 				line = $"date{name} {Quote(date.Date.ToString(date.Format))}";
 			else if (element is WebView web)
-				line = $"web{name} {(Native(web) as Android.Webkit.WebView)?.Url ?? (web.Source as UrlWebViewSource)?.Url}";
+			{
+				var page = Native(web) as Android.Webkit.WebView;
+				line = $"web{name} {page?.Url ?? (web.Source as UrlWebViewSource)?.Url}{(page?.Title != null ? " " + Quote(page.Title) : page?.PageMissing == true ? " (page missing)" : "")}";
+			}
 			else if (element is ZXingScannerView scanner)
 				line = $"camera{name}{(scanner.IsScanning && scanner.IsAnalyzing ? " (scanning)" : "")}{(scanner.IsTorchOn ? " (torch)" : "")}";
 			else if (element is ActivityIndicator spinner && spinner.IsRunning)
