@@ -142,7 +142,7 @@ class State
 	object CreateUser(JsonObject q)
 	{
 		var u = new User { Name = S(q, "name"), UserName = S(q, "username")?.Trim(), Email = S(q, "email")?.Trim(), Password = S(q, "password"), Company = S(q, "company"),
-			StreetAddr = S(q, "address"), City = S(q, "city"), State = S(q, "state"), Zipcode = S(q, "zipcode"), Country = S(q, "country"), Type = S(q, "type") ?? "C" };
+			StreetAddr = S(q, "address"), City = S(q, "city"), State = S(q, "state"), Zipcode = S(q, "zipcode"), Country = S(q, "country"), Phone = S(q, "phone"), Type = S(q, "type") ?? "C" };
 		if (string.IsNullOrEmpty(u.UserName) || string.IsNullOrEmpty(u.Email) || u.Password == null)
 			return Err("User name, email and password are required");
 		if (u.Password.Length < 6)

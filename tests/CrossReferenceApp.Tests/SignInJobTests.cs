@@ -102,6 +102,7 @@ namespace CrossReferenceApp.Tests
                 Assert.StartsWith("== MainPage", app.Do("answer OK"));
                 app.Do(Loyalty, "tap Account");
                 Assert.StartsWith("== AccountPage", app.Do(LogIn(user, "secret1")));
+                Assert.Contains("entry [Your Phone] \"4165551234\"", app.Do("item lv Change Profile"));
             }
         }
 

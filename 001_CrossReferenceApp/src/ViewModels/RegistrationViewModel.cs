@@ -639,7 +639,8 @@ namespace CrossReferenceApp.ViewModels
 					city = City,
 					state = CountryStateHelper.GetValueState(State),
 					zipcode = Zipcode,
-					country = CountryStateHelper.GetCountryValue(Country)
+					country = CountryStateHelper.GetCountryValue(Country),
+					phone = Phone
 				};
 				
 				var newuser = await PostData<UserData>("", postBody);
