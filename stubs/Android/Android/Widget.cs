@@ -225,10 +225,13 @@ namespace Android.Webkit
 		{
 			Url = url;
 			Title = null;
+			PageMissing = false;
 			const string assets = "file:///android_asset/";
-			var path = url.StartsWith(assets) ? Path.Combine(Path.GetDirectoryName(Context.GetType().Assembly.Location), "Assets", Uri.UnescapeDataString(url.Substring(assets.Length).Split('?', '#')[0])) : null;
-			PageMissing = path != null && !File.Exists(path);
-			if (path != null && !PageMissing)
+			if (!url.StartsWith(assets))
+				return;
+			var path = Path.Combine(Path.GetDirectoryName(Context.GetType().Assembly.Location), "Assets", Uri.UnescapeDataString(url.Substring(assets.Length).Split('?', '#')[0]));
+			PageMissing = !File.Exists(path);
+			if (!PageMissing)
 				Title = Regex.Match(File.ReadAllText(path), "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value;
 		}
 	}
