@@ -52,7 +52,7 @@ app.Run();
 
 class User
 {
-	public string Name, UserName, Email, Password, Company, StreetAddr, City, State, Zipcode, Country, Phone = "", Organization, Type;
+	public string Name, UserName, Email, Password, Company, StreetAddr, City, State, Zipcode, Country, Phone = "", Organization, RepID, Type;
 	public bool IsLocationStore;
 	public List<Scan> Scans = new();
 	public List<Claim> Claims = new();
@@ -108,7 +108,7 @@ class State
 		{
 			"accountChangePassword" => ChangePassword(u, S(q, "userName"), S(q, "password"), S(q, "newPassword")),
 			"accountChangeEmail" => ChangeEmail(u, S(q, "userName"), S(q, "newEmail")),
-			"getProfile" => new { Result = "success", u.Name, u.Company, u.Country, u.StreetAddr, u.City, u.State, u.Zipcode, u.Phone },
+			"getProfile" => new { Result = "success", u.Name, u.Company, u.Country, u.StreetAddr, u.City, u.State, u.Zipcode, u.Phone, u.Organization, u.IsLocationStore },
 			"changeProfile" => ChangeProfile(u, q),
 			"checkNewMessages" => new { Result = "success", Promotions = Unread(u, "promotions"), Messages = Unread(u, "messages"), Lotteries = Unread(u, "lotteries") },
 			"viewPromotions" => ViewList(u, "promotions", "Promotions"),
@@ -142,7 +142,8 @@ class State
 	object CreateUser(JsonObject q)
 	{
 		var u = new User { Name = S(q, "name"), UserName = S(q, "username")?.Trim(), Email = S(q, "email")?.Trim(), Password = S(q, "password"), Company = S(q, "company"),
-			StreetAddr = S(q, "address"), City = S(q, "city"), State = S(q, "state"), Zipcode = S(q, "zipcode"), Country = S(q, "country"), Phone = S(q, "phone"), Type = S(q, "type") ?? "C" };
+			StreetAddr = S(q, "address"), City = S(q, "city"), State = S(q, "state"), Zipcode = S(q, "zipcode"), Country = S(q, "country"), Phone = S(q, "phone"), Type = S(q, "type") ?? "C",
+			Organization = S(q, "organization"), IsLocationStore = S(q, "isLocationStore") == "true", RepID = S(q, "repID") };
 		if (string.IsNullOrEmpty(u.UserName) || string.IsNullOrEmpty(u.Email) || u.Password == null)
 			return Err("User name, email and password are required");
 		if (u.Password.Length < 6)

@@ -25,6 +25,7 @@ namespace CrossReferenceApp.Tests
                 new CRModel { OemName = "Testco", Oem = "TQ-100, TQ-110", Acme = "ZQ500,ZQ510 ,ZQ520", Points = "5,6", Type = "Relay" },
                 new CRModel { OemName = "Testco", Oem = "TQ-200", Acme = "ZQ700", Points = "9", Type = "Relay" },
                 new CRModel { OemName = "Othco", Oem = "OT-300", Acme = "ZQ700,ZQ710", Points = "9,8", Type = "Relay" },
+                new CRModel { OemName = "Padco ", Oem = " PD-400", Acme = " ZQ600 ", Points = "4", Type = "Relay " },
             });
         });
 
@@ -91,6 +92,9 @@ namespace CrossReferenceApp.Tests
             await AppHost.Settle(() => { vm.ACMEPart = "ZQ510 (6pts)"; vm.Search(); });
             Assert.Equal("ZQ510", vm.ACMEPart);
             Assert.Equal("TQ-100, TQ-110", Assert.Single(vm.AcmeResult).Oem);
+
+            await AppHost.Settle(() => { vm.ACMEPart = "ZQ600"; vm.Search(); });
+            Assert.Equal("PD-400", Assert.Single(vm.AcmeResult).Oem);
         }
 
         [Fact]

@@ -68,6 +68,8 @@ namespace CrossReferenceApp.Tests
                     var vm = new DistributorViewModel { Navigation = AppHost.Nav(), CityOrZip = "00000" };
                     await AppHost.Settle(vm.FindNearByDistibutersByZipCode);
                     Assert.Equal("Sorry we could not recognize entered zip/postal code, please ensure that you entered correct zip/postal code.", AppHost.TakeAlert());
+                    Assert.Empty(vm.Result);
+                    Assert.True(vm.Noresult);
                 }
                 finally
                 {

@@ -32,7 +32,7 @@ namespace CrossReferenceApp.Tests
         {
             var name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
             Post(new { action = "createUser", name = "Pat Doe", username = name, email = name + "@mail.example", password = "secret1", company = "Doe Heating",
-                address = "1 Main St", city = "New York", state = "NY", zipcode = "10001", country = "USA", type });
+                address = "1 Main St", city = "New York", state = "NY", zipcode = "10001", country = "USA", type, organization = "Doe Supply" });
             return name;
         }
 
@@ -150,6 +150,7 @@ namespace CrossReferenceApp.Tests
                 Assert.Contains("https://loyalty.lorbefen.example/Library/Terms", app.OpenedUris);
             }
             Assert.Equal("success", Post(new { action = "login", email = "n" + user + "@mail.example", password = "secret2" }).GetProperty("Result").GetString());
+            Assert.Equal("Doe Supply", Post(new { action = "getProfile", token = Token(user, "secret2") }).GetProperty("Organization").GetString());
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text.RegularExpressions;
@@ -55,10 +56,11 @@ namespace CrossReferenceApp.Tests
                 app.Do("answer Close", "type Username " + user, "type Password 12345", "tap LOGIN");
                 Sees(app, "\"Password must be at least 6 characters long.\"", "entry [Password] \"*****\" !");
                 app.Do("answer Close");
-                app.Do(LogIn(user, "wrong12"));
+                app.Do(LogIn(user, "SECRET1"));
                 Sees(app, "ALERT \"Error\" \"Incorrect user name or password\"");
                 app.Do("answer Close", "type Password secret1", "tap LOGIN");
                 Assert.StartsWith("== RewardsPage", app.Screen);
+                Assert.DoesNotContain("secret1", File.ReadAllText(Path.Combine(home, "Documents", "settings.json")));
                 app.Do("back");
                 Assert.Matches("button \"Account\"\nlabel \"[1-9]", app.Screen);
             }
@@ -180,8 +182,8 @@ namespace CrossReferenceApp.Tests
                 {
                     app.Do(Loyalty, "tap \"My Rewards\"");
                     Assert.StartsWith("== LoginPage", app.Screen);
-                    Sees(app, $"entry [Username] \"{user}\"", "entry [Password] \"*******\"");
-                    app.Do("tap LOGIN");
+                    Sees(app, $"entry [Username] \"{user}\"", "entry [Password] \"\"");
+                    app.Do("type Password secret1", "tap LOGIN");
                     Assert.StartsWith("== RewardsPage", app.Screen);
                     Sees(app, $"button \"You have earned {points} points\"");
                 }

@@ -29,13 +29,30 @@ namespace CrossReferenceApp.Tests
             Assert.False(BaseViewModel.IsEmail(""));
         }
 
+        // Only a failed reply whose message speaks of a token or login asks for a new sign-in.
         [Fact]
-        public void TokenOrLoginInAServerMessageMeansSignInAgain()
+        public async Task TokenOrLoginInAServerMessageMeansSignInAgain()
         {
-            var vm = new BaseViewModel();
+            var vm = new BaseViewModel { Navigation = AppHost.Nav() };
             Assert.True(vm.HasTokenError("Invalid or expired TOKEN"));
             Assert.True(vm.HasTokenError("Please Login again"));
             Assert.False(vm.HasTokenError("Incorrect user name or password"));
+            Assert.False(vm.HasTokenError(null));
+
+            await AppHost.Start();
+            var api = Constants.BaseApiUrl;
+            using (var server = new AppHost.Server((path, body) => "{\"Result\":\"success\",\"Message\":\"Thanks for your login today: 5 points added\"}"))
+                try
+                {
+                    Constants.BaseApiUrl = server.Url + "Loyalty";
+                    await AppHost.Settle(async () => await vm.PostData<Models.ResponseBase>("", new { action = "sendScan" }));
+                    Assert.Equal("Thanks for your login today: 5 points added", AppHost.TakeAlert());
+                    Assert.Empty(vm.Navigation.ModalStack);
+                }
+                finally
+                {
+                    Constants.BaseApiUrl = api;
+                }
         }
 
         [Fact]

@@ -89,7 +89,7 @@ namespace CrossReferenceApp.Data
         }
 
         /// <summary>
-        /// Inserts the given rows, then rebuilds the OemPart and AcmePart tables from every CRModel
+        /// Inserts trimmed copies of the given rows, then rebuilds the OemPart and AcmePart tables from every CRModel
         /// row in the database, not only the new ones.
         /// </summary>
         public async Task AddCrossReffData(List<CRModel> crDataList)
@@ -102,10 +102,11 @@ namespace CrossReferenceApp.Data
                     Acme = item.Acme.Trim(),
                     Oem = item.Oem.Trim(),
                     OemName = item.OemName.Trim(),
-                    Type = item.Type.Trim()
+                    Type = item.Type.Trim(),
+                    Points = item.Points
                 });
             }
-            await InsertAll(crDataList);
+            await InsertAll(trimedCrDataList);
             // Reading back from the table gives each row its auto-increment ID, which the part
             // rows store as CrossRefID.
             var crList = await CrossReferences.ToListAsync();

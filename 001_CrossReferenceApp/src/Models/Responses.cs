@@ -3,11 +3,12 @@ using System.Collections.Generic;
 namespace CrossReferenceApp.Models
 {
     /// <summary>
-    /// The signed-in user; saved to settings as JSON, so every member has a setter.
+    /// The signed-in user; saved to settings as JSON, all but the password, so every member has a setter.
     /// </summary>
     public class UserData : ResponseBase
     {
         public string UserName { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
         public string Password { get; set; }
         public string Token { get; set; }
         public string UserType { get; set; }
@@ -75,6 +76,8 @@ namespace CrossReferenceApp.Models
         public string State { get; set; }
         public string Zipcode { get; set; }
         public string Phone { get; set; }
+        public string Organization { get; set; }
+        public bool IsLocationStore { get; set; }
     }
 
     public class ReportResponse : ResponseBase

@@ -27,10 +27,10 @@ namespace CrossReferenceApp.Pages
                 Options = new MobileBarcodeScanningOptions
                 {
                     PossibleFormats = new System.Collections.Generic.List<BarcodeFormat> {
-                    BarcodeFormat.CODABAR | BarcodeFormat.CODE_39 | BarcodeFormat.CODE_93 |
-                    BarcodeFormat.CODE_128 | BarcodeFormat.EAN_8 | BarcodeFormat.EAN_13 |
-                    BarcodeFormat.ITF | BarcodeFormat.RSS_14 | BarcodeFormat.RSS_EXPANDED |
-                    BarcodeFormat.UPC_A | BarcodeFormat.UPC_E
+                    BarcodeFormat.CODABAR, BarcodeFormat.CODE_39, BarcodeFormat.CODE_93,
+                    BarcodeFormat.CODE_128, BarcodeFormat.EAN_8, BarcodeFormat.EAN_13,
+                    BarcodeFormat.ITF, BarcodeFormat.RSS_14, BarcodeFormat.RSS_EXPANDED,
+                    BarcodeFormat.UPC_A, BarcodeFormat.UPC_E
                 }
                 },
                 IsScanning = true,

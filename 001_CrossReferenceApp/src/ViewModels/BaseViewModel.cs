@@ -158,11 +158,15 @@ namespace CrossReferenceApp.ViewModels
 
 		public void PopTo<T>()
 		{
-			// Reuses the first page of type T already on the stack. If there is none, nothing
-			// happens.
+			// Pops back to the first page of type T already on the stack, removing the pages
+			// between. If there is none, or it is on top, nothing happens.
 			var prevLogin = Navigation.NavigationStack.FirstOrDefault(s => s.GetType() == typeof(T));
-			if (prevLogin != null)
-				Navigation.PushAsync(prevLogin);
+			if (prevLogin != null && prevLogin != Navigation.NavigationStack.Last())
+			{
+				while (Navigation.NavigationStack[Navigation.NavigationStack.Count - 2] != prevLogin)
+					RemovePreviousPage();
+				Navigation.PopAsync();
+			}
 		}
 
 		public async Task<TResponce> GetList<TResponce>(string resource, bool withLoading = true, bool shouldDisplayError = true, string baseUrl = "") where TResponce : ResponseBase, IResponse
@@ -202,12 +206,13 @@ namespace CrossReferenceApp.ViewModels
 			if (withLoading)
 				IsBusy = false;
 
-			// Text without a brace is treated as an error message: it is shown and an empty string
-			// is returned.
-			if (incomingData.Contains("{"))
+			// Text without a brace that is not an array is treated as an error message: it is
+			// shown when shouldDisplayError is set, and an empty string is returned.
+			if (incomingData.Contains("{") || incomingData.StartsWith("["))
 				return incomingData;
 
-			await Page.DisplayAlert("Error", incomingData, "Close");
+			if (shouldDisplayError)
+				await Page.DisplayAlert("Error", incomingData, "Close");
 			return string.Empty;
 		}
 
@@ -239,12 +244,13 @@ namespace CrossReferenceApp.ViewModels
 				}
 			}
 
-			// Any remaining server message, including one on success, is shown with no title.
-			// messageDisplayed prevents a second alert for the same message.
+			// Any remaining server message, including one on success, is shown with no title; only
+			// a failure's opens the login page. messageDisplayed prevents a second alert for the
+			// same message.
 			if (!string.IsNullOrEmpty(response.Message) & displayServerMessage & !messageDisplayed)
 			{
 				await Page.DisplayAlert("", response.Message, "Close");
-				if (HasTokenError(response.Message))
+				if (!response.Success && HasTokenError(response.Message))
 				{
 					ShowLoginPage();
 				}
@@ -261,8 +267,8 @@ namespace CrossReferenceApp.ViewModels
 		public bool HasTokenError(string message)
 		{
 			// Case-insensitive substring test, so any message mentioning "token" or "login"
-			// counts. message must not be null.
-			if (message.ToLower().Contains("token".ToLower()) || message.ToLower().Contains("login".ToLower()))
+			// counts. A null message counts as none.
+			if (message != null && (message.ToLower().Contains("token".ToLower()) || message.ToLower().Contains("login".ToLower())))
 			{
 				return true;
 			}

@@ -155,7 +155,7 @@ namespace CrossReferenceApp.ViewModels
 		}
 		/// <summary>
 		/// All flags are reset first so marks from an earlier attempt disappear. Checks stop at the
-		/// first failure, so only one alert shows. Password is marked only in the all-empty case.
+		/// first failure, so only one alert shows. Password is marked when it is empty.
 		/// </summary>
 		private bool ValidatePasswordData()
 		{
@@ -171,6 +171,11 @@ namespace CrossReferenceApp.ViewModels
 				// DisplayAlert is not awaited, so false is returned while the alert is still on
 				// screen.
 				Page.DisplayAlert ("Invalid Fields", "Please complete all the fields in red to continue.", "Close");
+				return false;
+			}
+			if (string.IsNullOrEmpty (Password)) {
+				Page.DisplayAlert ("Invalid Fields", "Please complete all the fields in red to continue.", "Close");
+				IsPasswordValid = false;
 				return false;
 			}
 			if (string.IsNullOrEmpty (NewPassword)) {

@@ -58,6 +58,8 @@ namespace CrossReferenceApp.ViewModels
 				State = CountryStateHelper.GetDisplayState (result.Country == "USA" ? 1 : 2, result.State);
 				Zipcode = result.Zipcode == null ? "" : result.Zipcode;
 				Phone = result.Phone == null ? "" : result.Phone;
+				Organization = result.Organization;
+				IsLocationStore = result.IsLocationStore;
 			}
 		}
 

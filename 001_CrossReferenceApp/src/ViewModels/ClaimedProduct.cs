@@ -63,9 +63,11 @@ namespace CrossReferenceApp.ViewModels
             set
             {
                 if (string.Equals(QuantityFormated, value, StringComparison.Ordinal)) return;
-                // int.Parse throws on empty or non-numeric text. Setting "0" here removes the line
-                // from the cart.
-                Quantity = int.Parse(value);
+                // Empty or non-numeric text is rejected. Setting "0" here removes the line from the
+                // cart.
+                if (!int.TryParse(value, out var newQuantity))
+                    return;
+                Quantity = newQuantity;
                 this.RaisePropertyChanged(m => m.Quantity);
                 RaisePropertyChanged();
             }

@@ -202,6 +202,8 @@ namespace CrossReferenceApp.ViewModels
             LoadingDistributers = true;
             RaisePropertyChanged(() => LoadingDistributers);
 
+            // Distributors are listed only from an origin this search found.
+            bool hasOrigin = useGeoPosition;
             if (useGeoPosition)
             {
                 var position = await CrossGeolocator.Current.GetLastKnownLocationAsync();
@@ -231,6 +233,7 @@ namespace CrossReferenceApp.ViewModels
                             double lat = location["lat"].Value<double>();
                             double lng = location["lng"].Value<double>();
                             Distributor.OriginGeoPostion = new GeoPosition { Latitude = lat, Longitude = lng };
+                            hasOrigin = true;
                         }
                         else if (jObject["status"].ToString() == "ZERO_RESULTS")
                         {
@@ -250,7 +253,8 @@ namespace CrossReferenceApp.ViewModels
 
             }
 
-            await ShowDistributersNearBy();
+            if (hasOrigin)
+                await ShowDistributersNearBy();
             LoadingDistributers = false;
             RaisePropertyChanged(() => LoadingDistributers);
 

@@ -31,7 +31,7 @@ namespace CrossReferenceApp.ViewModels
             }
             set
             {
-                if (string.Equals(userName, value, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(userName, value, StringComparison.Ordinal))
                     return;
                 userName = value;
                 RaisePropertyChanged(() => UserName);
@@ -48,7 +48,7 @@ namespace CrossReferenceApp.ViewModels
             }
             set
             {
-                if (string.Equals(password, value, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(password, value, StringComparison.Ordinal))
                     return;
                 password = value;
                 RaisePropertyChanged(() => Password);

@@ -237,6 +237,7 @@ namespace CrossReferenceApp.ViewModels
 
 			RaisePropertyChanged(() => AccountNewItemsCount);
 			RaisePropertyChanged(() => HasNewItemsForAccount);
+			RaisePropertyChanged(() => HasAccount);
 			OnCheckedNewItems?.Invoke(null, EventArgs.Empty);
 		}
 

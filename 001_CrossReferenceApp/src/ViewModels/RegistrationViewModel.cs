@@ -640,7 +640,10 @@ namespace CrossReferenceApp.ViewModels
 					state = CountryStateHelper.GetValueState(State),
 					zipcode = Zipcode,
 					country = CountryStateHelper.GetCountryValue(Country),
-					phone = Phone
+					phone = Phone,
+					organization = Organization,
+					isLocationStore = IsLocationStore,
+					repID = RepID
 				};
 				
 				var newuser = await PostData<UserData>("", postBody);

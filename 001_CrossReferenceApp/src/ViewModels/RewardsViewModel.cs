@@ -303,9 +303,9 @@ namespace CrossReferenceApp.ViewModels
                 // picked item.
                 var points = result.Points;
 
-                // A match needs the same name and stored Points equal to the item's listed points.
+                // A match needs the same name and stored Points equal to the server's points.
                 // Otherwise a second line with the same name is added.
-                if (ClaimedProductList.Any(s => s.Name == NewProductName && s.Points == cachedProduct.Points))
+                if (ClaimedProductList.Any(s => s.Name == NewProductName && s.Points == points))
                 {
                     ClaimedProductList.First(s => s.Name == NewProductName).Quantity += 1; ;
                     UpdatedSubTotal();

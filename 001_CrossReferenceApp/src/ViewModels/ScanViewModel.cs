@@ -205,9 +205,9 @@ namespace CrossReferenceApp.ViewModels
                 VMLocator.CurrentUser.Role = Models.RoleType.Contractor;
             }
 
-            // The pattern is unanchored, so IsMatch is true if any one character is A-Z, 0-9 or a
+            // The pattern is anchored, so IsMatch is true only if every character is A-Z, 0-9 or a
             // hyphen.
-            Regex regex = new Regex("[A-Z0-9-]");
+            Regex regex = new Regex("^[A-Z0-9-]+$");
 
             // Accepted scans are exactly 10 characters with '0' first, e.g. "0O12345678".
             if (!( result.Length == 10 && regex.IsMatch(result) && result[0] == '0'))
