@@ -117,6 +117,7 @@ namespace CrossReferenceApp.Tests
             var web = new AppWebService();
             using (var server = new AppHost.Server((path, body) =>
                 path == "/links" ? "[{\"Revision\":2},{\"Revision\":3}]"
+                : path == "/nested" ? "[{\"Revision\":4,\"Tags\":[\"a\",\"b\"]},{\"Revision\":5,\"Note\":\"[x]\"}]"
                 : path == "/html" ? "<!DOCTYPE html><html><body>Down for maintenance</body></html>"
                 : path == "/error" ? "{\"Result\":\"error\",\"Message\":\"Invalid or expired token\"}"
                 : "{\"Result\":\"success\"}"))
@@ -124,6 +125,7 @@ namespace CrossReferenceApp.Tests
                 var links = await web.Get<ListResponse<DataRevisionResponse>>("links", server.Url);
                 Assert.True(links.Success);
                 Assert.Equal(new[] { 2, 3 }, links.Items.Select(s => s.Revision));
+                Assert.Equal(new[] { 4, 5 }, (await web.Get<ListResponse<DataRevisionResponse>>("nested", server.Url)).Items.Select(s => s.Revision));
 
                 var html = await web.Post<ResponseBase>("html", new { action = "login" }, server.Url);
                 Assert.False(html.Success);

@@ -29,6 +29,10 @@ namespace CrossReferenceApp.Droid.Renderers
         {
             base.OnElementChanged(e);
 
+            // A detached or disposed renderer has no element to set up.
+            if (e.NewElement == null)
+                return;
+
             // A native control is created only on first attach, so a re-attached element reuses
             // the existing view.
             if (Control == null)

@@ -101,29 +101,27 @@ namespace CrossReferenceApp.Droid.Services
                 try
                 {
                     var responseString = GetInternal(resource, baseUrl, timeOut);
-                    // Keeps the text from the first '[' to the first ']'; a nested array would end
-                    // the slice early.
+                    // Keeps the text from the first '[' to the last ']', so nested arrays stay whole.
                     int startIndex = responseString.IndexOf('[');
-                    int endIndex = responseString.IndexOf(']');
+                    int endIndex = responseString.LastIndexOf(']');
                     if (startIndex >= 0 && endIndex > startIndex)
                     {
                         responseString = responseString.Substring(startIndex, endIndex - startIndex + 1);
                     }
                     
-                    // This message can be overwritten below, because parsing still goes ahead.
+                    // An HTML page is not parsed, so this message is what the caller gets.
                     if (!CheckServer(responseString))
                     {
                         result.Message = "Failed to communicate with the server. Please check your internet connection and try again.";
                     }
-
-                    if (!string.IsNullOrEmpty(responseString))
+                    else if (!string.IsNullOrEmpty(responseString))
                     {
                         responseString = responseString.Trim();
                         if (responseString.StartsWith("[") && responseString.EndsWith("]"))
                         {
                             // Wraps a bare array as {"items":[...]} so it deserializes into the
-                            // response type; every bracket inside the text is replaced as well.
-                            responseString = responseString.Replace("[", "{\r\n\"items\":[").Replace("]", "]}");
+                            // response type; brackets inside the array are left as they are.
+                            responseString = "{\r\n\"items\":" + responseString + "}";
 
                             result = JsonConvert.DeserializeObject<TResponce>(responseString, dateConverter);
                             // An array reply counts as success without any Result check.

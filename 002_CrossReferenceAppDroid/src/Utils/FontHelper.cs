@@ -20,7 +20,7 @@ namespace CrossReferenceApp.Droid.Utils
         {
             // This check has to run before the plain Roboto check, or bold Roboto would get the
             // regular file.
-            if (font.FontFamily == "Roboto" && font.FontAttributes == FontAttributes.Bold)
+            if (font.FontFamily == "Roboto" && font.FontAttributes.HasFlag(FontAttributes.Bold))
             {
                 return "Roboto-Bold.ttf";
             }
