@@ -10,11 +10,11 @@ namespace CrossReferenceApp.Pages
     public partial class CRLookUpPage : CRBasePage
     {
 		#region Property Accessors
-		private CrosRefViewModel yv;
+		private CrosRefViewModel vm;
 		private CrosRefViewModel VM
 		{
-			get { return yv; }
-			set { if (Object.Equals(yv, value)) return; yv = value; OnPropertyChanged("VM"); }
+			get { return vm; }
+			set { if (Object.Equals(vm, value)) return; vm = value; OnPropertyChanged("VM"); }
 		}
 		#endregion
 

@@ -20,14 +20,14 @@ namespace CrossReferenceApp.Pages
 			this.lblEmail.Text = "info@northwindcontrols.example";
 			this.lblTechPhone.Text = "1-800-555-0100";
 
-			int code = CrossSettings.Current.GetValueOrDefault("productxref", 1);
-			int code1 = CrossSettings.Current.GetValueOrDefault("distributors", 1);
-			int code2 = CrossSettings.Current.GetValueOrDefault(Constants.POINTS_VERSION, 1);
-			int code3 = CrossSettings.Current.GetValueOrDefault(Constants.PDF_VERSION, 1);
+			int crossRefVersion = CrossSettings.Current.GetValueOrDefault("productxref", 1);
+			int distributorVersion = CrossSettings.Current.GetValueOrDefault("distributors", 1);
+			int pointsVersion = CrossSettings.Current.GetValueOrDefault(Constants.POINTS_VERSION, 1);
+			int pdfVersion = CrossSettings.Current.GetValueOrDefault(Constants.PDF_VERSION, 1);
 
 			// Each stored data version is tagged by a letter; with none of the four settings
 			// stored, the suffix reads -R1D1P1C1.
-			this.lblAppVersion.Text = "App Version: " + Constants.AppVersion + "-R" + code + "D" + code1 + "P" + code2 + "C" + code3;
+			this.lblAppVersion.Text = "App Version: " + Constants.AppVersion + "-R" + crossRefVersion + "D" + distributorVersion + "P" + pointsVersion + "C" + pdfVersion;
 		}
 
 		private void btnCall_clicked(object sender, EventArgs e)

@@ -18,9 +18,9 @@ namespace CrossReferenceApp.Pages
         {
             // The button inherits the page's BindingContext; anything other than a
             // DistributorViewModel throws here.
-            DistributorViewModel d = (DistributorViewModel)((View)sender).BindingContext;
+            DistributorViewModel viewModel = (DistributorViewModel)((View)sender).BindingContext;
             // Get returns null when no platform has registered an IDialService.
-            DependencyService.Get<IDialService>().DialNumber(d.SelectedDistributor.Phone);
+            DependencyService.Get<IDialService>().DialNumber(viewModel.SelectedDistributor.Phone);
         }
     }
 }

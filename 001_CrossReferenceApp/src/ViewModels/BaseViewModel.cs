@@ -160,10 +160,10 @@ namespace CrossReferenceApp.ViewModels
 		{
 			// Pops back to the first page of type T already on the stack, removing the pages
 			// between. If there is none, or it is on top, nothing happens.
-			var prevLogin = Navigation.NavigationStack.FirstOrDefault(s => s.GetType() == typeof(T));
-			if (prevLogin != null && prevLogin != Navigation.NavigationStack.Last())
+			var targetPage = Navigation.NavigationStack.FirstOrDefault(s => s.GetType() == typeof(T));
+			if (targetPage != null && targetPage != Navigation.NavigationStack.Last())
 			{
-				while (Navigation.NavigationStack[Navigation.NavigationStack.Count - 2] != prevLogin)
+				while (Navigation.NavigationStack[Navigation.NavigationStack.Count - 2] != targetPage)
 					RemovePreviousPage();
 				Navigation.PopAsync();
 			}
@@ -174,8 +174,7 @@ namespace CrossReferenceApp.ViewModels
 			if (withLoading)
 				IsBusy = true;
 
-			var response = Activator.CreateInstance<TResponce>();
-			response = await DependencyService.Get<IWebService>().Get<TResponce>(resource, baseUrl);
+			var response = await DependencyService.Get<IWebService>().Get<TResponce>(resource, baseUrl);
 
 			if (withLoading)
 				IsBusy = false;
@@ -222,8 +221,7 @@ namespace CrossReferenceApp.ViewModels
 			if (withLoading)
 				IsBusy = true;
 
-			var response = Activator.CreateInstance<Tout>();
-			response = await DependencyService.Get<IWebService>().Post<Tout>(resource, postObject, baseUrl);
+			var response = await DependencyService.Get<IWebService>().Post<Tout>(resource, postObject, baseUrl);
 
 			if (withLoading)
 				IsBusy = false;

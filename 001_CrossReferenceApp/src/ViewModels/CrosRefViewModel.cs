@@ -187,16 +187,16 @@ namespace CrossReferenceApp.ViewModels
 				{
 					if (!string.IsNullOrEmpty(ACMEPart))
 					{
-						AcmePart listSelectedIndex;
+						AcmePart selectedItem;
 						// -1 means no autocomplete pick. A set index must refer to the current
 						// AcmeRecordList, which GetAcmeRecords replaces.
 						if (AutoCompleteSelectedIndex != -1)
-							listSelectedIndex = AcmeRecordList[AutoCompleteSelectedIndex];
+							selectedItem = AcmeRecordList[AutoCompleteSelectedIndex];
 						else
-							listSelectedIndex = (from s in AcmeRecordList
+							selectedItem = (from s in AcmeRecordList
 												 where s.OriginalName.ToLower() == this.ACMEPart.ToLower()
 												 select s).FirstOrDefault();
-						return listSelectedIndex;
+						return selectedItem;
 					}
 				}
 				return null;
@@ -415,8 +415,7 @@ namespace CrossReferenceApp.ViewModels
 					}
 					else
 					{
-						CRModel model = await CRDataBase.Database.CrossReferences.Where(s => s.ID == oemPart.CrossRefID).FirstOrDefaultAsync();
-						OemResult = model;
+						OemResult = await CRDataBase.Database.CrossReferences.Where(s => s.ID == oemPart.CrossRefID).FirstOrDefaultAsync();
 						await Navigation.PushAsync(new CROemResultPage { BindingContext = this });
 						if (searchOption.RemovePreviousPage)
 							RemovePreviousPage();
@@ -427,8 +426,7 @@ namespace CrossReferenceApp.ViewModels
 			{
 				string acmePartKeyword = this.ACMEPart.ToLower().Trim();
 				AcmePart acmeItem = null;
-				List<AcmePart> acmeRecordsList = new List<AcmePart>();
-				acmeRecordsList = await this.GetAcmeRecords();
+				List<AcmePart> acmeRecordsList = await this.GetAcmeRecords();
 				// A live check (JustCheck) matches by prefix while typing. A full search needs an
 				// exact case-insensitive match.
 				if (searchOption.JustCheck)
@@ -482,8 +480,7 @@ namespace CrossReferenceApp.ViewModels
 				}
 				// A row matches on an exact Acme value, or on any Acme value containing a comma
 				// that holds the name as a substring.
-				List<CRModel> cr = await CRDataBase.Database.CrossReferences.Where(s => s.Acme == acmeItem.OriginalName || (s.Acme.Contains(",") && s.Acme.Contains(acmeItem.OriginalName))).ToListAsync();
-				AcmeResult = cr;
+				AcmeResult = await CRDataBase.Database.CrossReferences.Where(s => s.Acme == acmeItem.OriginalName || (s.Acme.Contains(",") && s.Acme.Contains(acmeItem.OriginalName))).ToListAsync();
 				// Set even when no cross reference is found and during a live check.
 				FoundACMEResult = acmeItem.OriginalName;
 				if (AcmeResult.Count == 0)
@@ -553,11 +550,10 @@ namespace CrossReferenceApp.ViewModels
 		{
 			if (isOem)
 			{
-				List<OemPart> oemParts = null;
 				string oemPartKeyword = searchText.ToLower().Trim();
 				if (oemPartKeyword.Length == 0)
 					return;
-				oemParts = (await CRDataBase.Database.OemParts.ToListAsync()).Where(s => s.Name.ToLower().StartsWith(oemPartKeyword)).ToList();
+				List<OemPart> oemParts = (await CRDataBase.Database.OemParts.ToListAsync()).Where(s => s.Name.ToLower().StartsWith(oemPartKeyword)).ToList();
 				if (oemParts.Count > 0)
 					DoYouMeanList = oemParts.Select(s => s.OriginalName).Distinct().ToList();
 				else
@@ -576,8 +572,7 @@ namespace CrossReferenceApp.ViewModels
 				string acmePartKeyword = searchText.ToLower().Trim();
 				if (acmePartKeyword.Length == 0)
 					return;
-				List<AcmePart> acmePartRecords = null;
-				acmePartRecords = (await this.GetAcmeRecords()).Where(s => s.Name.ToLower().StartsWith(acmePartKeyword)).ToList();
+				List<AcmePart> acmePartRecords = (await this.GetAcmeRecords()).Where(s => s.Name.ToLower().StartsWith(acmePartKeyword)).ToList();
 				if (acmePartRecords.Count > 0)
 					DoYouMeanList = acmePartRecords.Select(s => s.OriginalName).Distinct().ToList();
 				else

@@ -17,8 +17,7 @@ namespace CrossReferenceApp.ViewModels
             MessageResponse = response;
             Title = response.Title;
 
-            GroupedMessageList previousData;
-            previousData = null;
+            GroupedMessageList previousData = null;
 
             foreach (var message in response.ListOfMsg)
             {

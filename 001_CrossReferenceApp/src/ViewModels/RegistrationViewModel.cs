@@ -408,7 +408,7 @@ namespace CrossReferenceApp.ViewModels
             {
                 // The address explanation shows for every role except Rep, including when the
                 // index matches no role.
-                return !((SelectedRoleIndex + 1) == (int)(RoleType.Rep));
+                return (SelectedRoleIndex + 1) != (int)RoleType.Rep;
             }
         }
 

@@ -307,7 +307,7 @@ namespace CrossReferenceApp.ViewModels
                 // Otherwise a second line with the same name is added.
                 if (ClaimedProductList.Any(s => s.Name == NewProductName && s.Points == points))
                 {
-                    ClaimedProductList.First(s => s.Name == NewProductName).Quantity += 1; ;
+                    ClaimedProductList.First(s => s.Name == NewProductName).Quantity += 1;
                     UpdatedSubTotal();
                 }
                 else
@@ -346,9 +346,9 @@ namespace CrossReferenceApp.ViewModels
             if (searchPointsData != null && searchPointsData.Datasheet != null)
             {
                 var url = searchPointsData.Datasheet;
-                if (url != null && !string.IsNullOrEmpty(url.ToString()))
+                if (url != null && !string.IsNullOrEmpty(url))
                 {
-                    CrosRefViewModel.OpenProductPage(url.ToString());
+                    CrosRefViewModel.OpenProductPage(url);
                     return;
                 }
             }
@@ -370,7 +370,7 @@ namespace CrossReferenceApp.ViewModels
         /// With SubTotal 130 and 120 available, the ship button is hidden and the points error is
         /// shown. With an empty cart, both are hidden.
         /// </summary>
-        public bool ShipButtonVisibility => AvailablePoints >= SubTotal && SubtotalVisibility == true;
+        public bool ShipButtonVisibility => AvailablePoints >= SubTotal && SubtotalVisibility;
         public bool SubtotalVisibility => SubTotal != 0;
         public bool PointsErrorVisibility => AvailablePoints < SubTotal;
 
@@ -398,7 +398,7 @@ namespace CrossReferenceApp.ViewModels
             {
                 IsBusy = true;
                 // Only each line's name and quantity are sent, not its points.
-                var resultArg = await PostData<ResponseBase>("", new
+                var result = await PostData<ResponseBase>("", new
                 {
                     action = "sendClaim",
                     token = VMLocator.CurrentToken,
@@ -407,7 +407,7 @@ namespace CrossReferenceApp.ViewModels
                 // Clearing raises CollectionChanged, which resets SubTotal to 0. LoadPoints then
                 // refreshes AvailablePoints. The page is popped whether or not the claim
                 // succeeded.
-                if (resultArg.Success)
+                if (result.Success)
                 {
                     ClaimedProductList.Clear();
                     await LoadPoints();

@@ -200,7 +200,7 @@ namespace CrossReferenceApp.ViewModels
 
             // This overwrites the role on the shared CurrentUser, so it affects every later role
             // check, not just this scan.
-            if (Constants.FIXED_TO_CONTRACTOR_TYPE == true)
+            if (Constants.FIXED_TO_CONTRACTOR_TYPE)
             {
                 VMLocator.CurrentUser.Role = Models.RoleType.Contractor;
             }
@@ -242,17 +242,16 @@ namespace CrossReferenceApp.ViewModels
             {
                 DisNameForContractVisable = false;
                 IsBusy = true;
-                var tmp = await EnsureGEOPosition();
-                if (!tmp.Item1)
+                var geoCheck = await EnsureGEOPosition();
+                if (!geoCheck.Item1)
                 {
-                    MessageText =  tmp.Item3;
+                    MessageText =  geoCheck.Item3;
                     MessageColor = Color.Red;
                     IsBusy = false;
                     return false;
                 }
-                var position = await CrossGeolocator.Current.GetPositionAsync();
                 // Stored for Send. Other roles never set a position.
-                CurrentPosition = position;
+                CurrentPosition = await CrossGeolocator.Current.GetPositionAsync();
             }
             else
             {
@@ -357,14 +356,7 @@ namespace CrossReferenceApp.ViewModels
                 FailedVisibility = true;
                 MessageColor = Color.Red;
             }
-            if (string.IsNullOrEmpty(result.Message))
-            {
-                MessageText = result.Message;
-            }
-            else
-            {
-                MessageText = result.Message;
-            }
+            MessageText = result.Message;
         }
     }
 }
