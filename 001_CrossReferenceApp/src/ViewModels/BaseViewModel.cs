@@ -195,7 +195,7 @@ namespace CrossReferenceApp.ViewModels
 			return response;
 		}
 
-		public async Task<string> GetString(string resource, string baseUrl = "", bool withLoading = true, int timeOut = 5, bool shouldDisplayError = true)
+		public async Task<string> GetString(string resource, string baseUrl = "", bool withLoading = true, int timeOut = Constants.REQUEST_TIMEOUT, bool shouldDisplayError = true)
 		{
 			if (withLoading)
 				IsBusy = true;
@@ -266,7 +266,7 @@ namespace CrossReferenceApp.ViewModels
 		{
 			// Case-insensitive substring test, so any message mentioning "token" or "login"
 			// counts. A null message counts as none.
-			if (message != null && (message.ToLower().Contains("token".ToLower()) || message.ToLower().Contains("login".ToLower())))
+			if (message != null && (message.ToLower().Contains(Constants.SERVER_TOKEN_ERROR_WORDS_1) || message.ToLower().Contains(Constants.SERVER_TOKEN_ERROR_WORDS_2)))
 			{
 				return true;
 			}

@@ -75,7 +75,7 @@ namespace CrossReferenceApp.ViewModels
 				RaisePropertyChanged(nameof(OEMPart));
 				this.RaisePropertyChanged(v => OEMPart);
 				// Under 3 chars the live check still runs but never sets NotFound to true.
-				var shouldDisplayError = (!string.IsNullOrEmpty(this.oemPart) && this.oemPart.Length >= 3);
+				var shouldDisplayError = (!string.IsNullOrEmpty(this.oemPart) && this.oemPart.Length >= Constants.PARTNUM_CHECK_LENGTH);
 				if (!string.IsNullOrEmpty(this.oemPart))
 				{
 					this.Search(new SearchOption() { JustCheck = true, ShouldDisplayError = shouldDisplayError });
@@ -122,7 +122,7 @@ namespace CrossReferenceApp.ViewModels
 				}
 				this.RaisePropertyChanged(v => ACMEPart);
 				this.RaisePropertyChanged(v => SelectedAcmeItem);
-				var shouldDisplayError = (!string.IsNullOrEmpty(this.acmePart) && this.acmePart.Length >= 3);
+				var shouldDisplayError = (!string.IsNullOrEmpty(this.acmePart) && this.acmePart.Length >= Constants.PARTNUM_CHECK_LENGTH);
 				if (!string.IsNullOrEmpty(this.acmePart))
 				{
 					this.Search(new SearchOption() { JustCheck = true, ShouldDisplayError = shouldDisplayError });
@@ -526,7 +526,7 @@ namespace CrossReferenceApp.ViewModels
 			string searchText = string.IsNullOrEmpty(this.OEMPart) ? this.ACMEPart : this.OEMPart;
 			bool isOem = !string.IsNullOrEmpty(this.OEMPart);
 			// Needs 3 chars. The last one is dropped before lookup, e.g. "ABC12" becomes "ABC1".
-			if (searchText.Length >= 3)
+			if (searchText.Length >= Constants.PARTNUM_CHECK_LENGTH)
 			{
 				searchText = searchText.Substring(0, searchText.Length - 1);
 				await CreateDoYouMeanList(searchText, isOem);
@@ -560,7 +560,7 @@ namespace CrossReferenceApp.ViewModels
 				{
 					// Shortens by one char and retries while at least 3 remain, so the shortest
 					// prefix tried is 2 chars. For example "ABC1", then "ABC", then "AB".
-					if (searchText.Length >= 3)
+					if (searchText.Length >= Constants.PARTNUM_CHECK_LENGTH)
 					{
 						searchText = searchText.Substring(0, searchText.Length - 1);
 						await CreateDoYouMeanList(searchText, isOem);
@@ -577,7 +577,7 @@ namespace CrossReferenceApp.ViewModels
 					DoYouMeanList = acmePartRecords.Select(s => s.OriginalName).Distinct().ToList();
 				else
 				{
-					if (searchText.Length >= 3)
+					if (searchText.Length >= Constants.PARTNUM_CHECK_LENGTH)
 					{
 						searchText = searchText.Substring(0, searchText.Length - 1);
 						await CreateDoYouMeanList(searchText, isOem);

@@ -149,7 +149,7 @@ namespace CrossReferenceApp.ViewModels
 					{
 						var pointsServerRevision = response.Items[3];
 						var pointsLocalRevision = CrossSettings.Current.GetValueOrDefault(Constants.POINTS_VERSION, 1);
-						if (pointsServerRevision.Revision > 4 && pointsServerRevision.Revision > pointsLocalRevision)
+						if (pointsServerRevision.Revision > Constants.REDEEM_STARTING_REV && pointsServerRevision.Revision > pointsLocalRevision)
 						{
 							IsBusy = true;
 							LoadingText = "Updating redeem data...";
