@@ -51,7 +51,7 @@ namespace CrossReferenceApp.Droid.Renderers
             Drawable drawable = null;
             // The theme-aware overload is used from API 22; older releases only have the
             // single-argument form.
-            if ((int)Build.VERSION.SdkInt >= 22)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.LollipopMr1)
             {
                 drawable = resources.GetDrawable(resID, Xamarin.Forms.Forms.Context.Theme);
             }

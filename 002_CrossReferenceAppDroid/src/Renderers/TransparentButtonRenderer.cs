@@ -26,7 +26,7 @@ namespace CrossReferenceApp.Droid.Renderers
 
             // From API 21 all states share a white fill, because the ripple added in SetBackground
             // provides the press feedback.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 var normalFill = DrawableHelper.CreateColoredDrawable(
                     Xamarin.Forms.Color.White.ToAndroid(),
@@ -69,7 +69,7 @@ namespace CrossReferenceApp.Droid.Renderers
         {
             // Wrapping in a RippleDrawable needs API 21; older releases keep the state-list
             // drawable alone.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 var button = Element as TransparentButton;
                 var color = Xamarin.Forms.Color.Gray.ToAndroid();

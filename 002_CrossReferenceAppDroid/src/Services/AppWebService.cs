@@ -23,17 +23,17 @@ namespace CrossReferenceApp.Droid.Services
         /// </summary>
         private IsoDateTimeConverter dateConverter = new IsoDateTimeConverter { Culture = new CultureInfo("en-US"), DateTimeFormat = "yyyy-MM-dd H:mm:ss", DateTimeStyles = DateTimeStyles.RoundtripKind };
 
-        public Task<Tout> Post<Tout>(string resource, object postObject = null, string baseUrl = "", int timeOut = 5) where Tout : ResponseBase
+        public Task<Tout> Post<Tout>(string resource, object postObject = null, string baseUrl = "", int timeOut = Constants.REQUEST_TIMEOUT) where Tout : ResponseBase
         {
             return PostMono<Tout>(resource, postObject, baseUrl, timeOut);
         }
 
-        public Task<TResponce> Get<TResponce>(string resource, string baseUrl = "", int timeOut = 5) where TResponce : ResponseBase
+        public Task<TResponce> Get<TResponce>(string resource, string baseUrl = "", int timeOut = Constants.REQUEST_TIMEOUT) where TResponce : ResponseBase
         {
             return GetMono<TResponce>(resource, baseUrl, timeOut);
         }
 
-        public async Task<string> GetString(string resource, string baseUrl = "", int timeOut = 5)
+        public async Task<string> GetString(string resource, string baseUrl = "", int timeOut = Constants.REQUEST_TIMEOUT)
         {
             try
             {
@@ -51,7 +51,7 @@ namespace CrossReferenceApp.Droid.Services
             }
         }
 
-        private Task<Tout> PostMono<Tout>(string resource, object postObject, string baseUrl = "", int timeOut = 5) where Tout : ResponseBase
+        private Task<Tout> PostMono<Tout>(string resource, object postObject, string baseUrl = "", int timeOut = Constants.REQUEST_TIMEOUT) where Tout : ResponseBase
         {
             return Task.Run(() =>
             {
@@ -92,7 +92,7 @@ namespace CrossReferenceApp.Droid.Services
             });
         }
 
-        private Task<TResponce> GetMono<TResponce>(string resource, string baseUrl = "", int timeOut = 5) where TResponce : ResponseBase, IResponse
+        private Task<TResponce> GetMono<TResponce>(string resource, string baseUrl = "", int timeOut = Constants.REQUEST_TIMEOUT) where TResponce : ResponseBase, IResponse
         {
             return Task.Run(() =>
             {

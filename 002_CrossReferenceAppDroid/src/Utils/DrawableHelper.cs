@@ -130,7 +130,7 @@ namespace CrossReferenceApp.Droid.Utils
 
             // The overload that takes a theme exists from API 21; older devices use the theme-less
             // call.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 drawable = res.GetDrawable(resID, Forms.Context.Theme);
             }
@@ -168,7 +168,7 @@ namespace CrossReferenceApp.Droid.Utils
         {
             // Below API 16 the Background property setter is not available, so the older setter is
             // used.
-            if ((int)Build.VERSION.SdkInt < 16)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBean)
             {
                 view.SetBackgroundDrawable(drawable);
             }
