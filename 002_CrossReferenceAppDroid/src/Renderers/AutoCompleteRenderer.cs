@@ -80,14 +80,14 @@ namespace CrossReferenceApp.Droid.Renderers
             Control.ItemClick += (s, eArgs) =>
             {
                 // DataSource must be a List of AutoCompleteModel or this cast throws.
-                var x = (List<AutoCompleteModel>)Element.DataSource;
+                var dataSource = (List<AutoCompleteModel>)Element.DataSource;
 
                 SuggestionItem suggesionItem = adapter.GetItem(eArgs.Position);
 
                 // The tapped suggestion is mapped back to the source list by Name, so with
                 // duplicate names the first match's index wins; no match yields -1.
-                var value = ((List<AutoCompleteModel>)x).FirstOrDefault(i => i.Name == suggesionItem.Name);
-                int position = x.IndexOf(value);
+                var value = dataSource.FirstOrDefault(i => i.Name == suggesionItem.Name);
+                int position = dataSource.IndexOf(value);
                 Element.SelectedIndexAndroid = position;
                 Element.OnSelectionChanged();
             };
@@ -114,10 +114,10 @@ namespace CrossReferenceApp.Droid.Renderers
         private void SetAdapter()
         {
             // A null DataSource leaves the previous adapter in place.
-            var x = (List<AutoCompleteModel>)Element.DataSource;
-            if (x != null)
+            var dataSource = (List<AutoCompleteModel>)Element.DataSource;
+            if (dataSource != null)
             {
-                adapter = new AutoCompleteAdapter((x.Select(s => new SuggestionItem(s.Name, s.Value))).ToList());
+                adapter = new AutoCompleteAdapter((dataSource.Select(s => new SuggestionItem(s.Name, s.Value))).ToList());
                 Control.Adapter = adapter;
             }
         }

@@ -20,10 +20,10 @@ namespace CrossReferenceApp.Droid.Renderers
                 // cross-origin access stays off.
                 Control.Settings.AllowFileAccessFromFileURLs = true;
                 Control.Settings.AllowUniversalAccessFromFileURLs = false;
-                string internalJpgFileUrl = pdfViewerControl.InternalFilePath;
+                string internalFilePath = pdfViewerControl.InternalFilePath;
                 // The path is escaped because it is passed as a query parameter; a null path
                 // becomes an empty file parameter.
-                string url = $"file:///android_asset/pdfjs/web/viewer.html?file={System.Uri.EscapeDataString(internalJpgFileUrl ?? string.Empty)}";
+                string url = $"file:///android_asset/pdfjs/web/viewer.html?file={System.Uri.EscapeDataString(internalFilePath ?? string.Empty)}";
                 Control.LoadUrl(url);
             }
         }

@@ -25,21 +25,21 @@ namespace CrossReferenceApp.Droid.Renderers
 
                 // If the view has no scroll cache yet this is null and the next line throws into
                 // the catch.
-                var obj = mScrollCache.Get(control);
-                var objClass = obj.Class;
-                var scrollBar = objClass.GetDeclaredField("scrollBar");
-                scrollBar.Accessible = true;
-                var scrollCache = scrollBar.Get(obj);
-
+                var scrollCache = mScrollCache.Get(control);
                 var scrollCacheClass = scrollCache.Class;
-                var verticalThumbDrawable = scrollCacheClass.GetDeclaredMethod("setVerticalThumbDrawable", Class.FromType(typeof(Drawable)));
-                var verticalTrackDrawable = scrollCacheClass.GetDeclaredMethod("setVerticalTrackDrawable", Class.FromType(typeof(Drawable)));
+                var scrollBarField = scrollCacheClass.GetDeclaredField("scrollBar");
+                scrollBarField.Accessible = true;
+                var scrollBar = scrollBarField.Get(scrollCache);
+
+                var scrollBarClass = scrollBar.Class;
+                var verticalThumbDrawable = scrollBarClass.GetDeclaredMethod("setVerticalThumbDrawable", Class.FromType(typeof(Drawable)));
+                var verticalTrackDrawable = scrollBarClass.GetDeclaredMethod("setVerticalTrackDrawable", Class.FromType(typeof(Drawable)));
 
                 verticalThumbDrawable.Accessible = true;
-                verticalThumbDrawable.Invoke(scrollCache, GetDrawable(Resource.Drawable.scroll_handle_vertical, resources));
+                verticalThumbDrawable.Invoke(scrollBar, GetDrawable(Resource.Drawable.scroll_handle_vertical, resources));
 
                 verticalTrackDrawable.Accessible = true;
-                verticalTrackDrawable.Invoke(scrollCache, GetDrawable(Resource.Drawable.scroll_track_vertical, resources));
+                verticalTrackDrawable.Invoke(scrollBar, GetDrawable(Resource.Drawable.scroll_track_vertical, resources));
             }
             catch
             {

@@ -191,8 +191,7 @@ namespace CrossReferenceApp.Droid.Services
         public bool CheckServer(string responsString)
         {
             // A body holding this marker is an HTML page and not service JSON.
-            var cdn = "<!DOCTYPE";
-            if (responsString.Contains(cdn))
+            if (responsString.Contains("<!DOCTYPE"))
                 return false;
 
             return true;

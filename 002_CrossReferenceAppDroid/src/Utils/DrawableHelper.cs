@@ -60,7 +60,7 @@ namespace CrossReferenceApp.Droid.Utils
             return states;
         }
 
-        public static ColorStateList GetColoredStateDrawable(Color normalImage, Color pressedImage, Color disableImage)
+        public static ColorStateList GetColoredStateDrawable(Color normalColor, Color pressedColor, Color disableColor)
         {
             // The state arrays and the colour array are matched by index; both must keep the same
             // order and length.
@@ -71,23 +71,23 @@ namespace CrossReferenceApp.Droid.Utils
                             new int[] { Android.Resource.Attribute.StateFocused },
                             new int[] { }
                            },
-                new int[] { pressedImage, disableImage, normalImage, normalImage });
+                new int[] { pressedColor, disableColor, normalColor, normalColor });
 
             return colorStates;
         }
 
         public static GradientDrawable CreateColoredDrawable(Color bkgColor, Color borderColor, int cornerRadius = 0, double borderWidth = 0)
         {
-            GradientDrawable states = new GradientDrawable();
-            states.SetShape(ShapeType.Rectangle);
+            GradientDrawable drawable = new GradientDrawable();
+            drawable.SetShape(ShapeType.Rectangle);
             // Eight values give an x and y radius for each of the four corners, so all corners
             // share one radius.
-            states.SetCornerRadii(new float[] { cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius });
-            states.SetColor(bkgColor);
+            drawable.SetCornerRadii(new float[] { cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius });
+            drawable.SetColor(bkgColor);
             // The border width is truncated to whole pixels, so 1.7 becomes 1 and widths below 1
             // draw no stroke.
-            states.SetStroke((int)borderWidth, borderColor);
-            return states;
+            drawable.SetStroke((int)borderWidth, borderColor);
+            return drawable;
         }
 
         public static StateListDrawable GetRadioButtonStateDrawable(int normalImageId, int checkedImageId)
