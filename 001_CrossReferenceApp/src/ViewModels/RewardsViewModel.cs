@@ -346,7 +346,7 @@ namespace CrossReferenceApp.ViewModels
             if (searchPointsData != null && searchPointsData.Datasheet != null)
             {
                 var url = searchPointsData.Datasheet;
-                if (url != null && !string.IsNullOrEmpty(url))
+                if (!string.IsNullOrEmpty(url))
                 {
                     CrosRefViewModel.OpenProductPage(url);
                     return;
